@@ -1,9 +1,7 @@
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Aec.PropertyData.DatabaseServices;
-using Autodesk.Aec.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices.Core;
-using Autodesk.Aec.PropertyData.Custom;
 using Autodesk.Aec.PropertyData;
 
 namespace PSED_Civil3D_Plugin.Model

@@ -33,15 +33,15 @@ namespace PSED_Civil3D_Plugin.Model
         {
             switch (adskDataType)
             {
-                case DataType.Text:
+                case Autodesk.Aec.PropertyData.DataType.Text:
                     return DataTypes.String;
-                case DataType.Integer:
+                case Autodesk.Aec.PropertyData.DataType.Integer:
                     return DataTypes.Integer;
-                case DataType.Real:
+                case Autodesk.Aec.PropertyData.DataType.Real:
                     return DataTypes.Double;
-                case DataType.TrueFalse:
+                case Autodesk.Aec.PropertyData.DataType.TrueFalse:
                     return DataTypes.Boolean;
-                case DataType.List:
+                case Autodesk.Aec.PropertyData.DataType.List:
                     return DataTypes.String;
                 default:
                     return DataTypes.String;
