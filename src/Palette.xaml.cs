@@ -46,6 +46,18 @@ namespace PSED_Civil3D_Plugin
             this.DataContext = psedObject;
         }
 
+        /// <summary>
+        /// Shows one view for each property set of the new data context.
+        /// </summary>
+        private void Window_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            psetsPanel.Children.Clear();
+            foreach (PSEDPropertySet psedPset in ((PSEDObject)e.NewValue).PsedPsetEntries)
+            {
+                psetsPanel.Children.Add(new View.PropertySet(psedPset));
+            }
+        }
+
         private void Ok_Button_Click(object sender, RoutedEventArgs e)
         {
             UserInput = UserInput.Ok;

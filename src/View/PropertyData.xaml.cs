@@ -20,6 +20,11 @@ namespace PSED_Civil3D_Plugin.View
         public PropertyData(PSEDPropertyData psedData) : this()
         {
             this.DataContext = psedData;
+            // Boolean values get a check box in place of the text box.
+            if (psedData.DataType == DataTypes.Boolean)
+            {
+                contentCtrl.Content = new PSEDBoolean(psedData);
+            }
         }
     }
 }

@@ -20,6 +20,12 @@ namespace PSED_Civil3D_Plugin.View
         public PropertySet(PSEDPropertySet psedPset) : this()
         {
             this.DataContext = psedPset;
+            foreach (PSEDPropertyData psedData in psedPset.PsedDataEntries)
+            {
+                var propertyData = new PropertyData(psedData);
+                DockPanel.SetDock(propertyData, Dock.Top);
+                panel.Children.Add(propertyData);
+            }
         }
     }
 }
