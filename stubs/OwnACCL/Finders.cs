@@ -59,10 +59,13 @@ namespace OwnACCL
         internal static string Latest(string product, string exe, string variant)
         {
             string programFiles = Environment.GetEnvironmentVariable("ProgramFiles");
-            if (string.IsNullOrEmpty(programFiles) || !Directory.Exists(Path.Combine(programFiles, "Autodesk")))
+            if (string.IsNullOrEmpty(programFiles))
+                return null;
+            string autodesk = Path.Combine(programFiles, "Autodesk");
+            if (!Directory.Exists(autodesk))
                 return null;
 
-            return Directory.GetDirectories(Path.Combine(programFiles, "Autodesk"), product + " *")
+            return Directory.GetDirectories(autodesk, product + " *")
                 .Select(folder => (folder, year: int.TryParse(Path.GetFileName(folder).Substring(product.Length + 1), out int year) ? year : -1))
                 .Where(f => f.year >= 0 && File.Exists(Path.Combine(f.folder, exe))
                     && (string.IsNullOrEmpty(variant) || Directory.Exists(Path.Combine(f.folder, variant))))
