@@ -166,8 +166,6 @@ namespace PSED_Civil3D_Plugin
                 Autodesk.AutoCAD.ApplicationServices.Document doc = Acad.DocumentManager.MdiActiveDocument;
                 Palette mypalette = sender as Palette;
                 PSEDAcadObject psedObject = mypalette.DataContext as PSEDAcadObject;
-                // The Palette setter raises a change only when the value differs, so pressing the
-                // same button twice in a row triggers nothing the second time.
                 switch (mypalette.UserInput)
                 {
                     case UserInput.Ok:

@@ -18,7 +18,7 @@ namespace PSED_Civil3D_Plugin
     public partial class Palette : MaterialWindow, INotifyPropertyChanged
     {
         /// <summary>
-        /// Starts as Cancel, so the first Cancel press raises no change.
+        /// Every set raises a change, so each press of a button runs its action once.
         /// </summary>
         UserInput _userInput = UserInput.Cancel;
         public UserInput UserInput
@@ -26,7 +26,6 @@ namespace PSED_Civil3D_Plugin
             get { return _userInput; }
             set
             {
-                if (_userInput == value) return;
                 _userInput = value;
                 NotifyPropertyChanged();
             }
