@@ -62,6 +62,18 @@ namespace PSED.Tests
         }
 
         [Fact]
+        public void EachTypedSetterStoresItsValueOnANewPropertyOrOverText()
+        {
+            var data = new PSEDPropertyData("P", DataTypes.Integer) { IntData = 7 };
+            Assert.Equal("7", data.Data);
+            data = new PSEDPropertyData("P", DataTypes.Boolean) { BoolData = false };
+            Assert.Equal(bool.FalseString, data.Data);
+            data = new PSEDPropertyData("P", DataTypes.Double) { Data = "Oak" };
+            data.DoubleData = 2.5;
+            Assert.Equal(2.5.ToString(), data.Data);
+        }
+
+        [Fact]
         public void EveryFilterNameIsALocalisedText()
         {
             Assert.Equal("Name Great Than", LocalisedTexts.ResourceManager.GetString(new GreaterThan().Name));

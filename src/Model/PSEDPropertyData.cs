@@ -82,9 +82,9 @@ namespace PSED_Civil3D_Plugin.Model
             get => int.Parse(DataAsString);
             set
             {
-                // Comparing calls the getter first, so setting an int while the current text is
-                // not numeric throws before anything is stored.
-                if (value != IntData)
+                // The current text is parsed without throwing, so an int is stored even when that
+                // text is not an integer or is null.
+                if (!int.TryParse(DataAsString, out int current) || value != current)
                 {
                     _updateData(value);
                 }
@@ -98,7 +98,7 @@ namespace PSED_Civil3D_Plugin.Model
             get => double.Parse(DataAsString);
             set
             {
-                if (value != DoubleData)
+                if (!double.TryParse(DataAsString, out double current) || value != current)
                 {
                     _updateData(value);
                 }
@@ -112,7 +112,7 @@ namespace PSED_Civil3D_Plugin.Model
             get => bool.Parse(DataAsString);
             set
             {
-                if (value != BoolData)
+                if (!bool.TryParse(DataAsString, out bool current) || value != current)
                 {
                     _updateData(value);
                 }
