@@ -37,10 +37,9 @@ namespace Brimeto.Launcher
                 arguments.Add("--");
             arguments.Add("/NORRALINRun:" + AppName);
 
-            // Arguments are joined with single spaces and not quoted. For example, the AutoCAD
-            // launcher builds "/Product ACAD -- a /NORRALINRun:PlotMan", and a value containing a
-            // space would become two arguments.
-            var startInfo = new ProcessStartInfo(exe, string.Join(" ", arguments)) { UseShellExecute = false };
+            // Each argument is handed on as one, so a value containing a space stays whole. For
+            // example, the AutoCAD launcher passes "/Product ACAD -- a /NORRALINRun:PlotMan".
+            var startInfo = new ProcessStartInfo(exe, arguments) { UseShellExecute = false };
             Process.Start(startInfo);
             return true;
         }
