@@ -10,7 +10,7 @@ namespace PSED_Civil3D_Plugin.Model
         public bool Compare(PSEDPropertyData baseObj, PSEDPropertyData reference)
         {
             // Ordinal string comparison of the stored text, so 1.0 and 1 differ even for numbers.
-            return ((baseObj.Data == reference.Data));
+            return baseObj.Data == reference.Data;
         }
 
         public List<DataTypes> SupportedTypes

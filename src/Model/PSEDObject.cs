@@ -60,7 +60,7 @@ namespace PSED_Civil3D_Plugin.Model
         /// <summary>
         /// True when at least one property set is present.
         /// </summary>
-        public bool HasPsets => PropertySetNames.Count() > 0 ? true : false;
+        public bool HasPsets => PropertySetNames.Count() > 0;
 
         /// <summary>
         /// The object matches only when it has property sets and every active set of the reference
@@ -79,8 +79,7 @@ namespace PSED_Civil3D_Plugin.Model
                     bool filterPsetIsActive = filterPset.IsActive.GetValueOrDefault(true);
                     if (filterPsetIsActive)
                     {
-                        var hasPset = PropertySetNames;
-                        if (!hasPset.Contains(filterPsetName)) return false;
+                        if (!PropertySetNames.Contains(filterPsetName)) return false;
                         PSEDPropertySet objectPset = GetPropertySet(filterPsetName);
                         if (!objectPset.MatchesFilter(filterPset)) return false;
                     }
