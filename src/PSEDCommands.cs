@@ -68,9 +68,7 @@ namespace PSED_Civil3D_Plugin
         /// <returns></returns>
         internal static System.Reflection.Assembly ResolveAssembly(object sender, ResolveEventArgs args)
         {
-            var assembly = AssemblyResolver.ResolveBrimetoAssembly(args, false);
-
-            return assembly;
+            return AssemblyResolver.ResolveBrimetoAssembly(args, false);
         }
     }
 
@@ -124,7 +122,7 @@ namespace PSED_Civil3D_Plugin
 
             // Opening the command behaves like Refresh: it lists every property set definition in
             // use in the active drawing.
-            PSEDAcadObject psedRefObject = UserInputRefresh(doc);
+            UserInputRefresh(doc);
         }
 
         private static PSEDAcadObject CreateUIPalette(Autodesk.AutoCAD.ApplicationServices.Document doc, PSEDAcadObject psedRefObject)
